@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 
 namespace Autodesk.Map.IM.Modules.Survey.Import.RO {
-   using Genuine.CsvFile;
    using ImportAPI;
-   using ImportAPI.PointCode;
    using Exceptions;
    using Properties;
 

@@ -7,7 +7,6 @@ using System.Linq;
 
 namespace Autodesk.Map.IM.Modules.Survey.Import.RO {
    using Data;
-   using Map.IM.Genuine;
 
    /// <summary>
    /// File format plugin importing survey data in the RO format.

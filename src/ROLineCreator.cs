@@ -128,7 +128,7 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // throw exception with line number for GUI to trace
                 throw new ROLineException(Resources.ExceptionROLineIsParsedByRegex0, lineNumber, ex.InnerException);
@@ -214,6 +214,13 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO
             if (trimmedInfoClP.Length >= 3 && trimmedInfoClP.Substring(0, 3) == "999")
             {
                 this.file.IsReadEnding = true; 
+                return null;
+            }
+
+            // Header lines go to the project info and give no line.
+            if (rawLine.StartsWith("=") || rawLine.StartsWith("1="))
+            {
+                file.ProjectInfo.Parse(rawLine, lineNumber);
                 return null;
             }
 

@@ -46,21 +46,20 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO
     Dictionary<string, string> regexPatternsTable = null;
 
     /// <summary>
-    /// The dots are unescaped and match any character; the two-digit year is read with the de-CH
-    /// culture in Parse.
+    /// The dots are escaped, so only a date such as 27.09.06 matches; the two-digit year is read
+    /// with the de-CH culture in Parse.
     /// </summary>
-    private static readonly string dateRegexPattern           = @"\d{2}.\d{2}.\d{2}";                           // e.g. 27.09.06
+    private static readonly string dateRegexPattern           = @"\d{2}\.\d{2}\.\d{2}";                         // e.g. 27.09.06
     private static readonly string timeRegexPattern           = @"\d{2}:\d{2}";                                 // e.g. 09:23
     private static readonly string operatorRegexPattern       = @"Beobachter:\s+(\d+)\s*";                      // e.g. 10
     private static readonly string instrumentRegexPattern     = @"Instrument:\s+(\d+)\s*";                      // e.g. 1
     private static readonly string projectNumberRegexPattern  = @"Projekt-Nr:\s+(\d+)\s*";                      // e.g. 15756803
     private static readonly string mutationNumberRegexPattern = @"Mut.-Nr.:\s+(\d+)\s*";                    
     /// <summary>
-    /// The character class [ -+] is a range from space to '+', so it also admits characters such as
-    /// '#' or '('.
+    /// The sign is a space, '+' or '-'.
     /// </summary>
-    private static readonly string temperatureRegexPattern    = @"Temperatur\s*([ -+]\d{1,2})";                 // e.g. 27, -5
-    private static readonly string pressureRegexPattern       = @"Druck\s*([ -+]\d{1,4})";                      // e.g. 650, -890
+    private static readonly string temperatureRegexPattern    = @"Temperatur\s*([ +\-]\d{1,2})";                // e.g. 27, -5
+    private static readonly string pressureRegexPattern       = @"Druck\s*([ +\-]\d{1,4})";                     // e.g. 650, -890
 
     private const string DATE           = "DATE";
     private const string TIME           = "TIME";

@@ -55,9 +55,9 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO
       : base(rawline, lineNumber, file, ptType)
     {
       this.isStationLine = true;
-      // Only the DTM instrument type is accepted; any other selected type makes constructing a
-      // station line fail.
-      if (File.Plugin.SelectedInstrumentType != InstrumentType.DTM)
+      // Only the instrument types whose measurements a station carries (tachymeter and levelling)
+      // are accepted; any other selected type makes constructing a station line fail.
+      if (File.Plugin.SelectedInstrumentType != InstrumentType.Tachyeometer && File.Plugin.SelectedInstrumentType != InstrumentType.Rotation)
       {
         throw new ROFormatException(Properties.Resources.MessageInstrumentUnexpected);
       }

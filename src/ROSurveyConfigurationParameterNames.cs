@@ -1,5 +1,4 @@
 using Autodesk.Map.IM.Data;
-using Autodesk.Map.IM.Modules.Survey.Import.ImportAPI;
 
 namespace Autodesk.Map.IM.Modules.Survey.Import.RO
 {

@@ -588,7 +588,7 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Coordinate point type error  {0}  cannot convert to type  {1}  Id  {2}.
+        ///   Looks up a localized string similar to Coordinate point type error  {0}  cannot convert to type  {1}.
         /// </summary>
         internal static string MessageUnexpectedCodeTypeforCoordinatePointType01 {
             get {
