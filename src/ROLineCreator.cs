@@ -131,7 +131,7 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO
             catch (System.Exception ex)
             {
                 // throw exception with line number for GUI to trace
-                throw new ROLineException(Resources.ExceptionROLineIsParsedByRegex0, lineNumber, ex.InnerException);
+                throw new ROLineException(Resources.ExceptionROLineIsParsedByRegex0, lineNumber, ex);
             }
             // Returned line has matched control codes replaced by blanks, leaving only the
             // fixed-column data.

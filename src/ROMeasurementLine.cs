@@ -351,9 +351,10 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO
             // value.
             if (controlCharsTable[ROControlStrings.targetHeight] != null)
             {
-                // On a failed parse TryParse sets the field to 0, not to the null value.
+                // On a failed parse the field is set back to the null value.
                 if (!Double.TryParse(controlCharsTable[ROControlStrings.targetHeight], NumberStyles.Float, CultureInfo.InvariantCulture, out targetHeight))
                 {
+                    targetHeight = Constant.NullDouble;
                     OnInsertMessage(Resources.MessageErrorParseTargetHeight0, new string[] { LineNumber.ToString() });
                 }
                 // A target height of exactly 0.001 is treated as no target height.
@@ -367,6 +368,7 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO
             {
                 if (!Double.TryParse(controlCharsTable[ROControlStrings.lengthOffset], NumberStyles.Float, CultureInfo.InvariantCulture, out lengthOffset))
                 {
+                    lengthOffset = Constant.NullDouble;
                     OnInsertMessage(Resources.MessageErrorParseLengthOffset0, new string[] { LineNumber.ToString() });
                 }
             }
@@ -375,6 +377,7 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO
             {
                 if (!Double.TryParse(controlCharsTable[ROControlStrings.crossOffset], NumberStyles.Float, CultureInfo.InvariantCulture, out crossOffset))
                 {
+                    crossOffset = Constant.NullDouble;
                     OnInsertMessage(Resources.MessageErrorParseCrossOffset0, new string[] { LineNumber.ToString() });
                 }
             }

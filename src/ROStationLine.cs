@@ -90,6 +90,7 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO
       {
         if (!double.TryParse(this.File.ControlCharsTable[ROControlStrings.instrumentHeight], NumberStyles.Float, CultureInfo.InvariantCulture, out instrumentHeight))
         {
+          instrumentHeight = Constant.NullDouble;
           this.OnInsertMessage(Properties.Resources.MessageCannotFetchInstrumentHeightForCurrentLine0, LineNumber.ToString());
           // A bad instrument height stops reading, so temperature and pressure stay
           // Constant.NullDouble.
@@ -102,9 +103,10 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO
 
       if (this.File.ControlCharsTable[ROControlStrings.temperature] != null)
       {
-        // On failure TryParse leaves temperature at 0, not Constant.NullDouble.
+        // On failure temperature is set back to Constant.NullDouble.
         if (!double.TryParse(this.File.ControlCharsTable[ROControlStrings.temperature], NumberStyles.Float, CultureInfo.InvariantCulture, out temperature))
         {
+          temperature = Constant.NullDouble;
           this.OnInsertMessage(Properties.Resources.MessageNoTemperatureInfoForStationLine0, LineNumber.ToString());
         }
       }
@@ -113,9 +115,10 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO
       {
         if (!double.TryParse(this.File.ControlCharsTable[ROControlStrings.pressure], NumberStyles.Float, CultureInfo.InvariantCulture, out pressure))
         {
+          pressure = Constant.NullDouble;
           this.OnInsertMessage(Properties.Resources.MessageNoPressureInfoForStationLine0, LineNumber.ToString());
         }
-        // A failed parse leaves 0, so conversion still runs. The value is divided by 1000 and
+        // A failed parse leaves the null value, so conversion is skipped. The value is divided by 1000 and
         // converted from MMHg to the import unit, as in ROProjectInfo, e.g. 720 becomes 0.72 MMHg
         // before conversion.
         if (pressure != Constant.NullDouble)

@@ -29,6 +29,11 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO.Tests {
          Assert.Equal("Measurement line length  6  is not between from 36 characters to 73 characters", result.PlugIn.ErrorMessages[5]);
          Assert.Equal("The messages beyond threshold  5", result.PlugIn.ErrorMessages[6]);
          Assert.Empty(result.Connection.Coordinates);
+
+         string malformed = K("1", "ih:x");
+         result = Book.Import(InstrumentType.Gpsctrlrover, malformed, malformed, malformed, malformed, malformed, malformed);
+
+         Assert.Equal("Line is found not to be parsed by the Regex 6\nThe messages beyond threshold  5", result.PlugIn.ErrorMessages[6]);
       }
 
       [Fact]
