@@ -203,15 +203,15 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO
                 return roLine;
             }
 
-            string trimmedInfoClP = rawLine.TrimStart();
+            string trimmedLine = rawLine.TrimStart();
             // A line starting with 99 ends reading; this also covers 999, so the next check is
             // never reached.
-            if (trimmedInfoClP.Length >= 2 && trimmedInfoClP.Substring(0, 2) == "99")
+            if (trimmedLine.Length >= 2 && trimmedLine.Substring(0, 2) == "99")
             {
                 this.file.IsReadEnding = true; 
                 return null;
             }
-            if (trimmedInfoClP.Length >= 3 && trimmedInfoClP.Substring(0, 3) == "999")
+            if (trimmedLine.Length >= 3 && trimmedLine.Substring(0, 3) == "999")
             {
                 this.file.IsReadEnding = true; 
                 return null;
