@@ -135,8 +135,7 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO
             }
             // Returned line has matched control codes replaced by blanks, leaving only the
             // fixed-column data.
-            string parsedLine = sb.ToString();
-            return parsedLine;
+            return sb.ToString();
         }
 
         /// <summary>

@@ -162,8 +162,7 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO
       string originalString   = str.Substring(startIndex - 1, length);
       // Surrounding blanks and then leading zeros are removed, e.g. " 00123 " becomes "123"; a
       // field of only zeros or blanks becomes an empty string.
-      string cutTrailingZero  = originalString.Trim().TrimStart('0');
-      return cutTrailingZero;
+      return originalString.Trim().TrimStart('0');
     }
   }
 }
