@@ -32,7 +32,7 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO {
          projectInfo = new ROProjectInfo(plugin.ImportPressureUnit, plugin.ImportTemperatureUnit);
          // Project info messages go through the counted InsertMessage, so they also count towards
          // the message limit.
-         projectInfo.InsertMessageEvent += new InsertMessageDelegate(plugin.InsertMessage);
+         projectInfo.InsertMessageEvent += plugin.InsertMessage;
       }
 
       #region properties

@@ -123,7 +123,7 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO
                         // search is case sensitive although the regex is not.
                         if (rawLine.Contains(pair.Key))
                         {
-                            file.Plugin.InsertMessage(Resources.MessageLineHasInvalidFormatOfControlCharacters01, new string[] { (lineNumber).ToString(), pair.Key });
+                            file.Plugin.InsertMessage(Resources.MessageLineHasInvalidFormatOfControlCharacters01, new string[] { lineNumber.ToString(), pair.Key });
                         }
                     }
                 }

@@ -222,7 +222,7 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO
                 // pressureUnit.
                 if (pressure != Constant.NullDouble)
                 {
-                  pressure = (Conversion.FromUnitToUnit(pressure / 1000, MeasuringUnit.MMHg, pressureUnit));
+                  pressure = Conversion.FromUnitToUnit(pressure / 1000, MeasuringUnit.MMHg, pressureUnit);
                 }
                 break;
               case DATE:

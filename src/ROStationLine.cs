@@ -123,7 +123,7 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO
         // before conversion.
         if (pressure != Constant.NullDouble)
         {
-          pressure = Autodesk.Map.IM.Data.UnitSupport.Conversion.FromUnitToUnit(pressure / 1000, MeasuringUnit.MMHg, this.File.Plugin.ImportPressureUnit);
+          pressure = Conversion.FromUnitToUnit(pressure / 1000, MeasuringUnit.MMHg, this.File.Plugin.ImportPressureUnit);
         }
       }
     }
