@@ -1,8 +1,3 @@
-#region
-
-
-#endregion
-
 namespace Autodesk.Map.IM.Modules.Survey.Import.RO {
    /// <summary>
    /// Two-letter keys into ROFile.ControlCharsTable. They must match the codes used in the file.
