@@ -118,9 +118,9 @@ namespace Autodesk.Map.IM.Modules.Survey.Import.RO
           pressure = Constant.NullDouble;
           this.OnInsertMessage(Properties.Resources.MessageNoPressureInfoForStationLine0, LineNumber.ToString());
         }
-        // A failed parse leaves the null value, so conversion is skipped. The value is divided by 1000 and
-        // converted from MMHg to the import unit, as in ROProjectInfo, e.g. 720 becomes 0.72 MMHg
-        // before conversion.
+        // A failed parse leaves the null value, so conversion is skipped. The value is divided by
+        // 1000 and converted from MMHg to the import unit, as in ROProjectInfo, e.g. 720 becomes
+        // 0.72 MMHg before conversion.
         if (pressure != Constant.NullDouble)
         {
           pressure = Conversion.FromUnitToUnit(pressure / 1000, MeasuringUnit.MMHg, this.File.Plugin.ImportPressureUnit);
